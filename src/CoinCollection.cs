@@ -19,7 +19,7 @@ public class CoinCollection : MonoBehaviour {
     }
     void OnCollisionEnter(Collision other)
     {
-        if (other.gameObject.tag == "weapon" && hasUsed == true && other.gameObject.GetComponent<Weapon>().weaponType == Weapon.WeaponType.Pistol)
+        if (other.gameObject.tag == "weapon" && hasUsed == true && other.gameObject.GetComponent<Weapon>().weaponType == WeaponName.HAND_GUN)
         {
             hasUsed = false;
 
@@ -50,7 +50,7 @@ public class CoinCollection : MonoBehaviour {
 
                     if (ammoAmount > 0)
                     {
-                        GameController.GC.player.GetComponent<WeaponHandler>().playAmmoCoin(index, coins);
+                        GameController.GC.player.GetComponent<WeaponHandler>().playAmmoCoin(index, ammoAmount);
                         audio.clip = clips[0];
                         audio.Play();
 

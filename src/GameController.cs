@@ -172,7 +172,8 @@ public class GameController : MonoBehaviour
             gameInfo.Preference = new bool[]{ true, true, true, true};
 
 
-            gameInfo.menuWp = new menuWeapon[8];
+            menuWp = new menuWeapon[8];
+            for (int i = 0; i < menuWp.Length; i++) menuWp[i] = new menuWeapon();
 
             // weapon Ammo initialization
             menuWp[0].Menuweapon[0].MaxAmmo = 0;
@@ -234,7 +235,7 @@ public class GameController : MonoBehaviour
             menuWp[1].Menuweapon[2].damage = 1.9f;
             menuWp[1].Menuweapon[3].damage = 2;
             menuWp[1].Menuweapon[4].damage = 2.2f;
-            menuWp[1].Menuweapon[4].damage = 75;
+            menuWp[1].Menuweapon[0].damage = 75;
 
             menuWp[2].Menuweapon[0].damage = 75;
             menuWp[2].Menuweapon[1].damage = 75;

@@ -95,10 +95,9 @@ public class MainMenuWeaponShopElement : MonoBehaviour
 			return;
 		}
 		
-		GameController.GC.upgradeWeaponFromMainMenu(weaponIndex);
-		// The cost is read after the upgrade, so it is the new level's nextLevelCost, not the one
-		// that was checked above.
+		// The cost is charged before the upgrade, so it is the nextLevelCost that was checked above.
 		GameController.GC.coin = GameController.GC.coin - GameController.GC.menuWp[weaponIndex].Menuweapon[GameController.GC.weaponStatus [weaponIndex]].nextLevelCost;
+		GameController.GC.upgradeWeaponFromMainMenu(weaponIndex);
 		//refresh attributes of the weaponshop
 		GetComponentInParent<MainMenuWeaponShop>().allInit();
 		

@@ -11,7 +11,7 @@ public class WeaponShop : MonoBehaviour {
 	
     //Main Weapon shop Functionality
 
-    public CircularMenu circle;
+    public PauseMenu circle;
 
     public Canvas StatInfo;
     public Canvas WeaponSelect;

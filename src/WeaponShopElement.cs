@@ -92,10 +92,9 @@ public class WeaponShopElement : MonoBehaviour {
 			return;
 		}
 
-		GameController.GC.upgradeWeapon(weapon.weaponIndex);
-        // The cost is read after upgradeWeapon, so it is the cost at the weapon's level at that
-        // point, not necessarily the cost that was checked.
+        // The cost is charged before upgradeWeapon, so it is the cost that was checked and shown.
         GameController.GC.coin = GameController.GC.coin - weapon.wplevel[weapon.currentWeaponLevel].nextLevelCost;
+		GameController.GC.upgradeWeapon(weapon.weaponIndex);
 		//refresh attributes of the weaponshop
 		GetComponentInParent<WeaponShop> ().allInit ();
     }

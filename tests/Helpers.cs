@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+
+/// <summary>Builds scenes as their saved data would: objects inactive, fields set, then activated.</summary>
+static class Make
+{
+    /// <summary>A fresh engine, an empty save folder and a started GameController (first start).</summary>
+    public static GameController Fresh()
+    {
+        Engine.BuildScenes = new[] { "MainMenu", "Level1" };
+        Engine.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Application.persistentDataPath);
+        return Controller();
+    }
+
+    public static GameController Controller()
+    {
+        GameObject go = Obj("GameController", "GameController");
+        GameController gc = go.AddComponent<GameController>();
+        go.AddComponent<ClickToLoadAsync>();
+        go.SetActive(true);
+        return gc;
+    }
+
+    public static GameObject Obj(string name, string tag = "Untagged", Transform parent = null, float z = 0)
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform));
+        go.SetActive(false);
+        go.tag = tag;
+        go.transform.parent = parent;
+        go.transform.position = new Vector3(0, 0, z);
+        return go;
+    }
+
+    /// <summary>An active object holding T, with the components listed before it.</summary>
+    public static T One<T>(string tag = "Untagged", Transform parent = null, params Type[] before) where T : Component
+    {
+        GameObject go = Obj(typeof(T).Name, tag, parent);
+        foreach (Type t in before) go.AddComponent(t);
+        T c = go.AddComponent<T>();
+        go.SetActive(true);
+        return c;
+    }
+
+    public static Text Label() { return One<Text>(); }
+    public static AudioClip Clip(string name = "clip") { return AudioClip.Create(name, 44100, 1, 44100, false); }
+    public static AudioClip[] Clips() { return new[] { Clip("a"), Clip("b"), Clip("c"), Clip("d") }; }
+
+    public static T Add<T>(this GameObject go, Action<T> set = null) where T : Component
+    {
+        T c = go.AddComponent<T>();
+        if (set != null) set(c);
+        return c;
+    }
+
+    public static void Contact(Component at, GameObject other) { at.gameObject.SendMessage("OnCollisionEnter", new Collision(other)); }
+    public static void Trigger(Component at, Component other, string message = "OnTriggerEnter") { at.gameObject.SendMessage(message, other.GetComponent<Collider>()); }
+}
+
+/// <summary>A level scene: the player with weapons, HUD, pickup labels, game-over message and enemy manager.</summary>
+class Level
+{
+    public GameController gc;
+    public GameObject player;
+    public PlayerHealth health;
+    public WeaponHandler hand;
+    public PlayerUI ui;
+    public EnemyManager manager;
+    public GameOverMessage gameOver;
+    public Weapon[] weapons = new Weapon[8];
+
+    public Level()
+    {
+        gc = Make.Fresh();
+        gameOver = Make.One<GameOverMessage>("Untagged", null, typeof(Canvas));
+        ui = Make.One<PlayerUI>();
+        ui.ammoText = Make.Label(); ui.healthText = Make.Label(); ui.coin = Make.Label();
+        ui.healthBar = Make.One<Slider>();
+        player = Make.Obj("Player", "Player");
+        player.Add<UserInput>();
+        player.Add<Animator>();
+        player.Add<CharacterControllerLogic>();
+        player.Add<Collider>(c => c.radius = 1.5f);
+        health = player.Add<PlayerHealth>(h => h.gameOverMessage = gameOver);
+        hand = player.Add<WeaponHandler>(h => h.weaponsList = weapons);
+        hand.pickupLabels = new Text[10];
+        for (int i = 0; i < 10; i++) hand.pickupLabels[i] = Make.Label();
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject w = Make.Obj("Weapon" + i, "weapon", player.transform);
+            w.Add<AudioSource>();
+            weapons[i] = w.Add<Weapon>(x => { x.weaponIndex = i; x.ammo.maxClipAmmo = 12; x.gunshotClip = Make.Clip("shot"); });
+            for (int l = 0; l < 5; l++)
+                weapons[i].wplevel[l] = new Weapon.WeaponLevel { damage = 10 * (l + 1), range = 5 * (l + 1), bulletSpread = l + 1, nextLevelCost = 100 * (l + 1), MaxAmmo = 10 * l };
+            w.SetActive(true);
+        }
+        hand.currentWeapon = weapons[0];
+        player.SetActive(true);
+        GameObject em = Make.Obj("EnemyManager", "EnemyManager");
+        manager = em.Add<EnemyManager>(m => { m.playerHealth = health; m.totallChokepoint = 2; });
+        em.SetActive(true);
+        Engine.Step(0.02f);
+    }
+
+    /// <summary>An enemy as its prefab holds it: agent, animator or animation, audio, collider, AI, health.</summary>
+    public T Enemy<T>(float z, bool legacy = false, bool active = true) where T : MonoBehaviour
+    {
+        GameObject e = Make.Obj(typeof(T).Name, "enemy", null, z);
+        e.Add<NavMeshAgent>(a => a.stoppingDistance = 1.5f);
+        if (legacy) e.Add<Animation>(); else e.Add<Animator>();
+        e.Add<AudioSource>();
+        e.Add<Collider>();
+        T ai = e.Add<T>();
+        if (typeof(T).GetField("clips") != null) typeof(T).GetField("clips").SetValue(ai, Make.Clips());
+        e.Add<EnemyHealth>();
+        e.SetActive(active);
+        return ai;
+    }
+}
