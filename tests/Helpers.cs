@@ -50,6 +50,42 @@ static class Make
     public static AudioClip Clip(string name = "clip") { return AudioClip.Create(name, 44100, 1, 44100, false); }
     public static AudioClip[] Clips() { return new[] { Clip("a"), Clip("b"), Clip("c"), Clip("d") }; }
 
+    /// <summary>Gives every Text, Slider, Button, Canvas and GUISound field of c its own widget.</summary>
+    public static T Fill<T>(T c)
+    {
+        foreach (var f in typeof(T).GetFields())
+        {
+            if (f.FieldType == typeof(Text)) f.SetValue(c, Label());
+            else if (f.FieldType == typeof(Slider)) f.SetValue(c, One<Slider>());
+            else if (f.FieldType == typeof(Button)) f.SetValue(c, One<Button>("Untagged", null, typeof(Text)));
+            else if (f.FieldType == typeof(Canvas)) f.SetValue(c, One<Canvas>());
+            else if (f.FieldType == typeof(GUISound))
+            {
+                GUISound gui = One<GUISound>("Untagged", null, typeof(AudioSource));
+                gui.clips = new[] { Clip("click") };
+                f.SetValue(c, gui);
+            }
+        }
+        return c;
+    }
+
+    /// <summary>The main menu's weapon shop, tagged weaponShop, with a row for each weapon.</summary>
+    public static MainMenuWeaponShop MenuShop(out MainMenuWeaponShopElement[] rows)
+    {
+        GameObject shop = Obj("WeaponShop", "weaponShop");
+        shop.AddComponent<Canvas>();
+        MainMenuWeaponShop s = shop.Add<MainMenuWeaponShop>(x => Fill(x));
+        rows = new MainMenuWeaponShopElement[8];
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject r = Obj("Row" + i, "Untagged", shop.transform);
+            rows[i] = r.Add<MainMenuWeaponShopElement>(e => { Fill(e); e.weaponIndex = i; });
+            r.SetActive(true);
+        }
+        shop.SetActive(true);
+        return s;
+    }
+
     public static T Add<T>(this GameObject go, Action<T> set = null) where T : Component
     {
         T c = go.AddComponent<T>();
@@ -77,9 +113,7 @@ class Level
     {
         gc = Make.Fresh();
         gameOver = Make.One<GameOverMessage>("Untagged", null, typeof(Canvas));
-        ui = Make.One<PlayerUI>();
-        ui.ammoText = Make.Label(); ui.healthText = Make.Label(); ui.coin = Make.Label();
-        ui.healthBar = Make.One<Slider>();
+        ui = Make.Fill(Make.One<PlayerUI>());
         player = Make.Obj("Player", "Player");
         player.Add<UserInput>();
         player.Add<Animator>();
