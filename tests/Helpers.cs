@@ -140,6 +140,34 @@ class Level
         Engine.Step(0.02f);
     }
 
+    public PauseMenu Pause()
+    {
+        GameObject go = Make.Obj("PauseMenu");
+        PauseMenu pause = go.Add<PauseMenu>(p => { Make.Fill(p); p.blurPanel = Make.Obj("Blur"); });
+        go.SetActive(true);
+        return pause;
+    }
+
+    /// <summary>The level's weapon shop, tagged weaponShop, with the pause menu as its circle and a row per weapon.</summary>
+    public WeaponShop Shop(out PauseMenu pause, out WeaponShopElement[] rows)
+    {
+        pause = Pause();
+        GameObject go = Make.Obj("WeaponShop", "weaponShop");
+        go.AddComponent<Canvas>();
+        WeaponShop shop = go.Add<WeaponShop>(s => Make.Fill(s));
+        shop.circle = pause;
+        rows = new WeaponShopElement[8];
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject r = Make.Obj("Row" + i, "Untagged", go.transform);
+            rows[i] = r.Add<WeaponShopElement>(e => { Make.Fill(e); e.weapon = weapons[i]; });
+            r.SetActive(true);
+        }
+        go.SetActive(true);
+        Engine.Step(0.02f);
+        return shop;
+    }
+
     /// <summary>An enemy as its prefab holds it: agent, animator or animation, audio, collider, AI, health.</summary>
     public T Enemy<T>(float z, bool legacy = false, bool active = true) where T : MonoBehaviour
     {
