@@ -32,7 +32,7 @@ static class Make
         go.SetActive(false);
         go.tag = tag;
         go.transform.parent = parent;
-        go.transform.position = new Vector3(0, 0, z);
+        go.transform.localPosition = new Vector3(0, 0, z);
         return go;
     }
 
@@ -168,18 +168,30 @@ class Level
         return shop;
     }
 
-    /// <summary>An enemy as its prefab holds it: agent, animator or animation, audio, collider, AI, health.</summary>
-    public T Enemy<T>(float z, bool legacy = false, bool active = true) where T : MonoBehaviour
+    /// <summary>An enemy as its prefab holds it: agent, animator or animation, audio, collider, AI, extras, health; started.</summary>
+    public T Enemy<T>(float z, bool legacy = false, params Type[] extra) where T : MonoBehaviour { return (T)Enemy(typeof(T), z, legacy, extra); }
+
+    public MonoBehaviour Enemy(Type ai, float z, bool legacy, params Type[] extra)
     {
-        GameObject e = Make.Obj(typeof(T).Name, "enemy", null, z);
+        GameObject e = Make.Obj(ai.Name, "enemy", null, z);
         e.Add<NavMeshAgent>(a => a.stoppingDistance = 1.5f);
-        if (legacy) e.Add<Animation>(); else e.Add<Animator>();
+        e.AddComponent(legacy ? typeof(Animation) : typeof(Animator));
         e.Add<AudioSource>();
         e.Add<Collider>();
-        T ai = e.Add<T>();
-        if (typeof(T).GetField("clips") != null) typeof(T).GetField("clips").SetValue(ai, Make.Clips());
+        MonoBehaviour c = (MonoBehaviour)e.AddComponent(ai);
+        ai.GetField("clips")?.SetValue(c, Make.Clips());
+        foreach (Type t in extra) e.AddComponent(t);
         e.Add<EnemyHealth>();
-        e.SetActive(active);
-        return ai;
+        e.SetActive(true);
+        Engine.Step(0.02f);
+        return c;
+    }
+
+    /// <summary>Opens the attack at chokepoint 0 and steps until the condition holds (at most a minute).</summary>
+    public void AttackUntil(Func<bool> done)
+    {
+        manager.controlAttackVar(true, 0);
+        for (int i = 0; i < 3000 && !done(); i++) Engine.Step(0.02f);
+        Xunit.Assert.True(done());
     }
 }

@@ -195,7 +195,8 @@ namespace UnityEngine.AI
         {
             if (!enabled || stopped || !hasTarget) return;
             Vector3 from = Position, way = Flat(target - from);
-            float step = Mathf.Min(speed * dt, way.magnitude - stoppingDistance);
+            // It stops just inside stoppingDistance, so remainingDistance <= stoppingDistance then holds.
+            float step = Mathf.Min(speed * dt, way.magnitude, way.magnitude - stoppingDistance + 0.001f);
             if (step <= 0) return;
             Vector3 next = from + way.normalized * step;
             if (updatePosition) transform.position = next;
