@@ -127,6 +127,7 @@ class Level
         {
             GameObject w = Make.Obj("Weapon" + i, "weapon", player.transform);
             w.Add<AudioSource>();
+            w.Add<Collider>();
             weapons[i] = w.Add<Weapon>(x => { x.weaponIndex = i; x.ammo.maxClipAmmo = 12; x.gunshotClip = Make.Clip("shot"); });
             for (int l = 0; l < 5; l++)
                 weapons[i].wplevel[l] = new Weapon.WeaponLevel { damage = 10 * (l + 1), range = 5 * (l + 1), bulletSpread = l + 1, nextLevelCost = 100 * (l + 1), MaxAmmo = 10 * l };
