@@ -143,7 +143,7 @@ static class Example
                 if (swing && !swinging && Vector3.Distance(troll.transform.position, player.transform.position) < 2.5f)
                     troll.GetComponentInChildren<TrollStick>().gameObject.SendMessage("OnCollisionEnter", new Collision(player));
                 swinging = swing;
-                if (frame >= 250 && frame % 25 == 0)
+                if (frame >= 250 && frame % 25 == 0 && trollHealth.currentHealth > 0)
                 {
                     Vector3 aim = troll.transform.position - player.transform.position;
                     shots.Add(UnityEngine.Object.Instantiate(round, player.transform.position + aim.normalized, Quaternion.LookRotation(aim)));
