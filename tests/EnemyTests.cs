@@ -21,8 +21,6 @@ public class EnemyTests
         Assert.Equal(new[] { false, true }, m.startAttack);
     }
 
-    static GameObject[] Clones(string name) { return Engine.objects.Where(o => o.name == name + "(Clone)").ToArray(); }
-
     [Fact]
     public void SpawnEnemyMakesActiveClonesNearTheSpawnPointInTurn()
     {
@@ -30,9 +28,9 @@ public class EnemyTests
         level.manager.enemies = new[] { Make.Obj("Imp", "enemy") };
         Transform spawn = Make.Obj("Spawn", "Untagged", null, 10).transform;
         level.manager.SpawnEnemy(0, spawn, 3, 0.5f);
-        Assert.Single(Clones("Imp"));
+        Assert.Single(Make.Clones("Imp"));
         Engine.Run(4);
-        GameObject[] imps = Clones("Imp");
+        GameObject[] imps = Make.Clones("Imp");
         Assert.Equal(3, imps.Length);
         Assert.Equal(3, level.manager.enemyCount);
         Assert.All(imps, i => Assert.True(i.activeSelf && i.transform.position.y == 0 && Vector3.Distance(i.transform.position, spawn.position) <= 0.5f));
@@ -46,7 +44,7 @@ public class EnemyTests
         level.health.currentHealth = -1;
         level.manager.SpawnEnemy(0, level.player.transform, 3, 0.5f);
         Engine.Run(4);
-        Assert.Empty(Clones("Imp"));
+        Assert.Empty(Make.Clones("Imp"));
         Assert.Equal(0, level.manager.enemyCount);
     }
 
@@ -93,16 +91,6 @@ public class EnemyTests
         Assert.Equal(0, level.manager.currentEngageForce);
     }
 
-    static Rigidbody Projectile(MonoBehaviour shooter)
-    {
-        Transform hand = Make.Obj("Hand", "Untagged", shooter.transform).transform;
-        shooter.GetType().GetField("projectileSpwanOne").SetValue(shooter, hand);
-        shooter.GetType().GetField("projectileSpwanTwo").SetValue(shooter, hand);
-        Rigidbody bolt = Make.Obj("Bolt").Add<Rigidbody>();
-        shooter.GetType().GetField("projectile").SetValue(shooter, bolt);
-        return bolt;
-    }
-
     [Fact]
     public void ShooterRobotTakesASlotFiresABurstAndFreesIt()
     {
@@ -141,10 +129,11 @@ public class EnemyTests
     {
         Level level = new Level();
         ShooterRobotAi bot = level.Enemy<ShooterRobotAi>(8);
-        Projectile(bot);
+        bot.projectileSpwanOne = bot.projectileSpwanTwo = Make.Obj("Hand", "Untagged", bot.transform).transform;
+        bot.projectile = Make.Obj("Bolt").Add<Rigidbody>();
         bot.gameObject.SendMessage("RightHandProjectile");
         bot.gameObject.SendMessage("LeftHandProjectile");
-        Rigidbody[] bolts = Clones("Bolt").Select(b => b.GetComponent<Rigidbody>()).ToArray();
+        Rigidbody[] bolts = Make.Clones("Bolt").Select(b => b.GetComponent<Rigidbody>()).ToArray();
         Assert.Equal(2, bolts.Length);
         Assert.All(bolts, b => Assert.InRange(b.velocity.z, -4.5f * 8 - 0.1f, -4.5f * 8 + 0.1f));
     }
@@ -348,6 +337,6 @@ public class EnemyTests
         soldier.bulletSpwan = soldier.transform;
         soldier.projectile = Make.Obj("Bolt").Add<Rigidbody>();
         soldier.createProjectile(5);
-        Assert.Equal(5, Clones("Bolt").Single().GetComponent<Rigidbody>().velocity.magnitude, 3);
+        Assert.Equal(5, Make.Clones("Bolt").Single().GetComponent<Rigidbody>().velocity.magnitude, 3);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -45,6 +46,9 @@ static class Make
         go.SetActive(true);
         return c;
     }
+
+    /// <summary>The objects that Instantiate made from the one named name.</summary>
+    public static GameObject[] Clones(string name) { return Engine.objects.Where(o => o.name == name + "(Clone)").ToArray(); }
 
     public static Text Label() { return One<Text>(); }
     public static AudioClip Clip(string name = "clip") { return AudioClip.Create(name, 44100, 1, 44100, false); }

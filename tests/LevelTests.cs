@@ -167,7 +167,7 @@ public class LevelTests
         Assert.Equal(0, level.gc.ammoStatus[1]);
     }
 
-    static Canvas[] Tutorial(GameController gc)
+    static Canvas[] Tutorial()
     {
         Canvas[] tuts = Enumerable.Range(0, 5).Select(i => Make.One<Canvas>("Untagged", null, typeof(Animator))).ToArray();
         GameObject go = Make.Obj("Tutorial");
@@ -180,7 +180,7 @@ public class LevelTests
     public void TutorialShowsFiveHintsInTurn()
     {
         GameController gc = Make.Fresh();
-        Canvas[] tuts = Tutorial(gc);
+        Canvas[] tuts = Tutorial();
         Engine.Run(5.1f);
         Assert.Equal(1, gc.tutViewCount);
         Assert.True(tuts[0].enabled);
@@ -203,7 +203,7 @@ public class LevelTests
     {
         GameController gc = Make.Fresh();
         gc.tutViewCount = 3;
-        Canvas[] tuts = Tutorial(gc);
+        Canvas[] tuts = Tutorial();
         Engine.Run(6);
         Assert.False(tuts[0].enabled);
         Assert.Equal(3, gc.tutViewCount);

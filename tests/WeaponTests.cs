@@ -7,7 +7,6 @@ using Xunit;
 public class WeaponTests
 {
     static float Health(Component enemy) { return enemy.GetComponent<EnemyHealth>().currentHealth; }
-    static GameObject[] Clones(string name) { return Engine.objects.Where(o => o.name == name + "(Clone)").ToArray(); }
 
     static T Thing<T>(string name, float z, Action<T> set, params Type[] before) where T : MonoBehaviour
     {
@@ -59,12 +58,12 @@ public class WeaponTests
         Engine.Run(0.1f);
         Assert.Equal(60, rocket.GetComponent<Rigidbody>().velocity.z);
         Make.Contact(rocket, level.player);
-        Assert.Empty(Clones("Blast"));
+        Assert.Empty(Make.Clones("Blast"));
         Make.Contact(rocket, near.gameObject);
         Assert.Equal(60, Health(near));
         Assert.Equal(80, Health(far));
         Make.Contact(rocket, far.gameObject);
-        Assert.Single(Clones("Blast"));
+        Assert.Single(Make.Clones("Blast"));
         Assert.False(rocket.GetComponentInChildren<MeshRenderer>().enabled);
         Engine.Run(3.6f);
         Assert.True(rocket == null);
@@ -99,9 +98,9 @@ public class WeaponTests
         GrenadeThrow grenade = Thing<GrenadeThrow>("Grenade", 20, g => { g.explosion = Prefab("Boom"); g.power = 10; g.range = 4; g.size = 7; g.clip = Make.Clip(); },
             typeof(AudioSource));
         Engine.Run(2.4f);
-        Assert.Empty(Clones("Boom"));
+        Assert.Empty(Make.Clones("Boom"));
         Engine.Run(0.2f);
-        ParticleSystem boom = Clones("Boom").Single().GetComponent<ParticleSystem>();
+        ParticleSystem boom = Make.Clones("Boom").Single().GetComponent<ParticleSystem>();
         Assert.Equal(1.7f, boom.transform.position.y, 4);
         Assert.Equal(7, boom.startSize);
         Assert.True(boom.isPlaying);
