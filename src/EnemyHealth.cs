@@ -110,7 +110,7 @@ public class EnemyHealth : MonoBehaviour
 		else if(currentHealth > 10 && anim){
 			anim.SetTrigger ("Hit");
 		}
-		if(golem){
+		if(golem && !isDead){
 			// Range(0,4) gives 0 to 3: a 1 in 4 chance of the hit animation with a pause, and
 			// another 1 in 4 of the hit sound alone.
 			int random = Random.Range (0, 4);

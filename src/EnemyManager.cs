@@ -94,9 +94,9 @@ public class EnemyManager : MonoBehaviour {
 
 	public void cancelEngageRequest(int amount){
 		
-		// The check runs before subtracting, so the total can still go negative: 10 minus 20
-		// leaves -10.
-		if (currentEngageForce <= 0) {
+		// Cancelling at least the remaining total leaves 0, never a negative total: 10 minus 20
+		// leaves 0.
+		if (currentEngageForce <= amount) {
 			currentEngageForce = 0;
 			return;
 		}

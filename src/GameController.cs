@@ -35,6 +35,7 @@ public class GameController : MonoBehaviour
         else if (GC != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(gameObject);
@@ -500,6 +501,10 @@ public class MainMenuSoundController : MonoBehaviour
         var source = instance.AddComponent<AudioSource>();
         source.spatialBlend = 1f;
         source.clip = clip;
+        if (randomizePitch)
+        {
+            source.pitch = Random.Range(randomPitchMin, randomPitchMax);
+        }
         source.Play();
         Destroy(instance, time);
     }

@@ -175,6 +175,7 @@ public class GolemAI : MonoBehaviour
 	
 	public void halfBreak(){
 		if(agent.remainingDistance <= agent.stoppingDistance && half){
+			half = false;
 			agent.speed = 0;
 			anim.Play("idle");	
 			currentAnim = "idle";		
@@ -235,6 +236,7 @@ public class GolemAI : MonoBehaviour
 		agent.destination = player.transform.position;
 		anim.Play("walk");
 		currentAnim = "walk";			
+		canAtack = true;
 		aiState = AIState.Attack; 	
 		
 	}
@@ -263,9 +265,10 @@ public class GolemAI : MonoBehaviour
 			StartCoroutine (JumpSeq ());
 			}
 		// canHit goes false for againAttack seconds; the punch colliders deal damage only while it
-		// is false.
-		if (agent.remainingDistance <= agent.stoppingDistance && canHit) {	
+		// is false. canAtack allows one attack each time findCoverState enters Attack.
+		if (agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending && canHit && canAtack) {	
 			canHit = false;	
+			canAtack = false;
 			StartCoroutine(enableCanHit ());						
 			if(attackType == 1 ){
 				anim.Play("hit2");

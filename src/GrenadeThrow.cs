@@ -38,10 +38,10 @@ public class GrenadeThrow : MonoBehaviour {
             if(hitColliders[i].gameObject.tag =="enemy") {
                 float dist = Vector3.Distance(hitColliders[i].gameObject.transform.position,transform.position);
                 Debug.Log("distance is "+ dist);
-                Debug.Log((power-(power*dist/range)) + " is the grenade damage   ");
+                Debug.Log((power-(power*Mathf.Min(dist, range)/range)) + " is the grenade damage   ");
                 // Example: power 10, range 0.5, enemy pivot 0.25 away gives 10 - 10*0.25/0.5 = 5
-                // damage.
-                hitColliders[i].gameObject.GetComponent<EnemyHealth>().TakeDamage(power-(power*dist/range), Vector3.zero);
+                // damage; a pivot beyond range, with the collider still touching, takes 0.
+                hitColliders[i].gameObject.GetComponent<EnemyHealth>().TakeDamage(power-(power*Mathf.Min(dist, range)/range), Vector3.zero);
             }
         }
         // The sound follows 0.3 s after the blast. The object stays alive 1.4 s more so the clip

@@ -88,12 +88,12 @@ public class LocomotionSimpleAgent : MonoBehaviour
 	
 	IEnumerator StopIdle ()
 	{
-		// Waits 0 to 9 whole seconds before moving on.
+		// Waits 0 to 9 whole seconds before moving on; it patrols only if it is still idle.
 		yield return new WaitForSeconds ((float)Random.Range(0,10));
 		if(AlertState){
 			aiState = AIState.FindCover;
 		}
-		else{
+		else if(aiState == AIState.idle){
 			aiState = AIState.Patrol;
 		}
 		agent.Resume ();

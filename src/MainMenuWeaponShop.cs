@@ -29,8 +29,8 @@ public class MainMenuWeaponShop : MonoBehaviour {
 			au.volume = 0.4f;
 			guiS.playUiSound(0);
 			StartCoroutine(changeVolume());
-			// The game pauses, but changeVolume still resumes, so WaitForSeconds must be
-			// unaffected here or the volume would stay ducked.
+			// The game pauses, but changeVolume waits on real time, so the volume is not left
+			// ducked.
 			Time.timeScale = 0;
 			GetComponent<Canvas>().enabled = true;
 			// Re-fetched every open so elements added or enabled since Start are included.
@@ -151,12 +151,11 @@ public class MainMenuWeaponShop : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// WaitForSeconds runs on scaled time, so with timeScale 0 the restore waits until the game
-	/// resumes.
+	/// Waits on real time, so the restore comes two seconds later even with timeScale 0.
 	/// </summary>
 	IEnumerator changeVolume()
 	{
-		yield return new WaitForSeconds(2);
+		yield return new WaitForSecondsRealtime(2);
 		au.volume = 1f;
 	}
 	

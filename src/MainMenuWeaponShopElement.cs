@@ -54,8 +54,6 @@ public class MainMenuWeaponShopElement : MonoBehaviour
 		}
 		
 		else if (GameController.GC.weaponStatus [weaponIndex] == 4) {
-			// The later coin check can set interactable back to true, so this disabled state holds
-			// only while coins are below the level-4 cost.
 			upgradeButton.GetComponentInChildren<Text>().text = "MAX REACHED";
 			upgradeButton.interactable = false;
 			
@@ -67,8 +65,8 @@ public class MainMenuWeaponShopElement : MonoBehaviour
 			upgradeButton.GetComponentInChildren<Text>().text = "UPGRADE";
 		}
 		
-		// Runs after the label switch and overrides its interactable setting.
-		if(GameController.GC.coin < GameController.GC.menuWp[weaponIndex].Menuweapon[GameController.GC.weaponStatus [weaponIndex]].nextLevelCost)
+		// Runs after the label switch; at level 4 the button stays disabled.
+		if(GameController.GC.coin < GameController.GC.menuWp[weaponIndex].Menuweapon[GameController.GC.weaponStatus [weaponIndex]].nextLevelCost || GameController.GC.weaponStatus [weaponIndex] == 4)
 		{
 		upgradeButton.interactable = false;
 		}

@@ -31,9 +31,11 @@ public class MissileScript : MonoBehaviour {
         if(other.gameObject.tag=="Player" || other.gameObject.tag=="weapon"){
             return;
         }
+        // The rocket keeps flying after its first hit; only that hit explodes and deals damage.
+        if(!used) {
+            return;
+        }
         Collider[] hitColliders = Physics.OverlapSphere(other.contacts[0].point, range);
-        // The used flag gates only the explosion effect and sound. The damage loop below runs on
-        // every qualifying collision.
         if(used) {
             rocketInstance = (GameObject)Instantiate(explode, other.contacts[0].point, transform.rotation);
             Destroy(rocketInstance, 1.3f);
@@ -46,9 +48,9 @@ public class MissileScript : MonoBehaviour {
             if(hitColliders[i].gameObject.tag =="enemy") {
                 Debug.Log("^^^^^^^^^^^^^^^^^^^^^Got git with damage " + power);
                 // Falloff is measured from the contact point. Example: power 40, range 4, enemy 1
-                // away gives 40 - 40*1/4 = 30.
+                // away gives 40 - 40*1/4 = 30; a pivot beyond range, with the collider touching, 0.
                 float dist = Vector3.Distance(hitColliders[i].gameObject.transform.position,other.contacts[0].point);
-                hitColliders[i].gameObject.GetComponent<EnemyHealth>().TakeDamage(power-(power*dist/range), Vector3.zero);
+                hitColliders[i].gameObject.GetComponent<EnemyHealth>().TakeDamage(power-(power*Mathf.Min(dist, range)/range), Vector3.zero);
             }
         }
     }

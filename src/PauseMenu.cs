@@ -27,7 +27,8 @@ public class PauseMenu : MonoBehaviour {
 		if (open)
 		{
 			// Auto-closes after five real seconds; real time is used because timeScale is 0.3
-			// while open.
+			// while open. An earlier open's timer is stopped so it cannot close this one.
+			StopAllCoroutines();
 			StartCoroutine(closeMenu());
 		}
 		
@@ -43,6 +44,7 @@ public class PauseMenu : MonoBehaviour {
 			joystick.enabled = true;
 			Time.timeScale = 1;
 			menuStatus = false;
+			playerController.inWeaponMenu = false;
 	
 			blurPanel.SetActive(false);
 

@@ -24,9 +24,8 @@ public class RealMissile : MonoBehaviour {
 
      // Use this for initialization
     void Start () {
-        // This schedules the target object itself for destruction after 6 s. Once the target is
-        // gone, FixedUpdate stops driving the missile.
-        Destroy(_target,6f);
+        // The missile is gone after 6 s, whether it reached its target or not.
+        Destroy(gameObject,6f);
         rg = GetComponent<Rigidbody>();
         part = GetComponent<ParticleSystem>();
         render = GetComponentInChildren<Renderer>();

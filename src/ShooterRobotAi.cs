@@ -101,7 +101,9 @@ public class ShooterRobotAi : MonoBehaviour
 	IEnumerator StopIdle(){ // handles the idle state
 		// Integer Random.Range excludes the max, so the wait is 1 to 4 whole seconds.
 		yield return new WaitForSeconds(Random.Range(1,5));
-		if(AlertState){
+		if(aiState != AIState.idle){
+			// A wait that ends after the robot has left idle leaves its state alone.
+		}else if(AlertState){
 			aiState = AIState.FindCover;
 		}else{
 			aiState = AIState.Patrol;
@@ -183,7 +185,8 @@ public class ShooterRobotAi : MonoBehaviour
 				}
 			}
 			StartCoroutine(canFireEnable());
-		}else if(hasFired > fireCount){
+		}else if(hasFired > fireCount || Vector3.Distance(transform.position,player.transform.position) >= shootingRange){
+			// A player out of shooting range ends the burst too, so the slot is freed.
 			anim.SetBool("fireStart",false);
 			anim.SetBool("fireEnd",true);
 			enemyManager.cancelEngageRequest (EngageForce);

@@ -81,8 +81,8 @@ public class ShooterStationaryAI : MonoBehaviour
 
 	public void idleState(){
 		// NewBool lets only one engage attempt be made per alert; it is cleared here and set again
-		// by AttackRequest or the next idle cycle.
-		if(enemyManager.startAttack[enemyManager.currentEngagePointIndex] && NewBool){ // someone engaged in attack
+		// by AttackRequest or the next idle cycle. A burst in progress (AlertState) holds its slot.
+		if(enemyManager.startAttack[enemyManager.currentEngagePointIndex] && NewBool && !AlertState){ // someone engaged in attack
 			NewBool = false;
 			// Out of range or on request cooldown falls through to the ordinary idle sweep.
 			if (Vector3.Distance (player.transform.position, transform.position) < shootingRange && CanRequest == true) { // IF CAN'T ENGAGE FIREROUTINE GOES TO IDLE STATE
@@ -114,8 +114,8 @@ public class ShooterStationaryAI : MonoBehaviour
 	IEnumerator StopIdle(){ // handles the idle state
 		yield return new WaitForSeconds(Random.Range(1,5));
 		if(AlertState){
-			// AlertState is set only by a granted request, so afterwards every idle cycle goes
-			// straight back to Attack.
+			// AlertState is set by a granted request and cleared when the burst ends, so idle
+			// cycles go back to Attack only during a burst.
 			aiState = AIState.Attack;
 		}else{
 			aiState = AIState.rotate;
@@ -156,12 +156,13 @@ public class ShooterStationaryAI : MonoBehaviour
 				}
 			}
 			StartCoroutine(canFireEnable());
-		}else if(hasFired > fireCount){
+		}else if(hasFired > fireCount || Vector3.Distance(transform.position,player.transform.position) >= shootingRange){
 			anim.SetBool("fireStart",false);
 			anim.SetBool("fireEnd",true);
 			enemyManager.cancelEngageRequest (EngageForce);
 			StartCoroutine(fireEndDisable());
 			aiState = AIState.idle;
+			AlertState = false;
 			// Blocks an immediate new request; the next idle cycle sets it back to true.
 			NewBool = false;
 		}

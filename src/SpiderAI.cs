@@ -153,9 +153,9 @@ public class SpiderAI : MonoBehaviour
 			agent.destination = player.transform.position;
 		}
 
-		// remainingDistance can still read 0 just after a new destination is set, so a strike may
-		// fire early.
-		if(agent.remainingDistance <= agent.stoppingDistance && canHit == true){
+		// remainingDistance can still read 0 just after a new destination is set, so a strike
+		// waits until the path is no longer pending.
+		if(agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending && canHit == true){
 			// While canHit is false, SpiderStick applies contact damage; the window lasts
 			// againAttack + 2 seconds.
 			canHit = false;

@@ -257,7 +257,7 @@ public class TrollAI : MonoBehaviour {
 
 
 		//attack stop when near to player 
-		if (agent.remainingDistance <= agent.stoppingDistance && canHit == true) {
+		if (agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending && canHit == true) {
 	
 			sound.clip = clips[0];
 			sound.Play ();

@@ -150,7 +150,7 @@ public class SquirrelAI : MonoBehaviour
 
 		// The strike sets canHit false, plays clips[0] and opens the damage window for againAttack
 		// + 5 seconds.
-		if(agent.remainingDistance <= agent.stoppingDistance && canHit == true){
+		if(agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending && canHit == true){
 			canHit = false;
 			// clips must hold at least one entry, or this throws an exception at the first strike.
 			audio.clip = clips[0];

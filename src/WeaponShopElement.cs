@@ -56,8 +56,8 @@ public class WeaponShopElement : MonoBehaviour {
             upgradeButton.GetComponentInChildren<Text>().text = "UPGRADE";
         }
 
-		// Overrides the MAX REACHED disabling whenever coins cover the level-4 cost.
-		if(GameController.GC.coin < weapon.wplevel[weapon.currentWeaponLevel].nextLevelCost)
+		// Runs after the label switch; at level 4 the button stays disabled.
+		if(GameController.GC.coin < weapon.wplevel[weapon.currentWeaponLevel].nextLevelCost || GameController.GC.weaponStatus[weapon.weaponIndex] == 4)
 		{
 			upgradeButton.interactable = false;
 		}

@@ -249,7 +249,7 @@ public class WitchAI : MonoBehaviour {
 
 
 		//attack stop when near to player 
-		if (agent.remainingDistance <= agent.stoppingDistance && canHit == true) {
+		if (agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending && canHit == true) {
 	
 			sound.clip = clips[0];
 			sound.Play ();
@@ -272,7 +272,7 @@ public class WitchAI : MonoBehaviour {
 
 	/// <summary>
 	/// Flame fires 1.5 s into the attack and lasts againAttack seconds; then the engage budget is
-	/// returned and the next attack waits 5 s more, 6.6 s in all at the default 0.1.
+	/// returned and 5 s later, 6.6 s in all at the default 0.1, the witch asks for a new one.
 	/// </summary>
 	IEnumerator enableCanHit(){
 		yield return new WaitForSeconds (1.5f);
@@ -287,6 +287,9 @@ public class WitchAI : MonoBehaviour {
 		enemyManager.cancelEngageRequest(EngageForce);
 		yield return new WaitForSeconds (5);
 		canHit = true;
+		// The slot was given back, so the next attack asks for a new one from FindCover.
+		aiState = AIState.FindCover;
+		CanRequest = true;
 		           
 
 	}

@@ -124,6 +124,34 @@ public class EnemyTests
         Assert.False(bot.GetComponent<Animator>().GetBool("fire"));
     }
 
+    [Theory]
+    [InlineData(typeof(ShooterRobotAi))]
+    [InlineData(typeof(ShooterStationaryAI))]
+    public void ShootersFreeTheirSlotWhenThePlayerRetreatsOutOfRange(Type ai)
+    {
+        Level level = new Level();
+        MonoBehaviour bot = level.Enemy(ai, 8, false);
+        Func<string> state = () => ai.GetField("aiState").GetValue(bot).ToString();
+        level.AttackUntil(() => state() == "Attack");
+        level.player.transform.position = new Vector3(0, 0, -30);
+        Engine.Run(0.1f);
+        Assert.Equal(0, level.manager.currentEngageForce);
+        Assert.NotEqual("Attack", state());
+    }
+
+    [Fact]
+    public void ShooterKeepsItsBurstWhenAnEarlierIdleWaitEnds()
+    {
+        Level level = new Level();
+        // Its first idle wait, 4 s, ends during the burst that starts at once.
+        Make.Seed(() => UnityEngine.Random.Range(1, 5) == 4);
+        ShooterRobotAi bot = level.Enemy<ShooterRobotAi>(8);
+        level.AttackUntil(() => bot.aiState == ShooterRobotAi.AIState.Attack);
+        Engine.Run(4.5f);
+        Assert.Equal(ShooterRobotAi.AIState.Attack, bot.aiState);
+        Assert.Equal(20, level.manager.currentEngageForce);
+    }
+
     [Fact]
     public void ShooterHandsLaunchProjectilesAtThePlayer()
     {
@@ -150,6 +178,12 @@ public class EnemyTests
         Assert.Equal(20, level.manager.currentEngageForce);
         Engine.Step(0.02f);
         Assert.True(bot.GetComponent<Animator>().GetBool("fire"));
+        // Another enemy holds a slot; after the burst, with the attack called off, the shooter gives back only its own.
+        level.manager.currentEngageForce += 20;
+        level.AttackUntil(() => bot.GetComponent<Animator>().GetBool("fireEnd"));
+        level.manager.controlAttackVar(false, 0);
+        Engine.Run(10);
+        Assert.Equal(20, level.manager.currentEngageForce);
     }
 
     [Fact]
@@ -230,6 +264,10 @@ public class EnemyTests
         Engine.Run(2.1f);
         flame.Hit(level.player, 1);
         Assert.Equal(88.5f, level.health.currentHealth, 3);
+        // With another enemy's slot held, the next attack takes its own slot before giving it back.
+        level.manager.currentEngageForce = 20;
+        Engine.Run(5);
+        Assert.Equal(20, level.manager.currentEngageForce);
     }
 
     static GolemAI Golem(Level level, out EnemyHealth body, out RewardScript reward)
@@ -280,6 +318,20 @@ public class EnemyTests
     }
 
     [Fact]
+    public void GolemRestAtTheRestPointEndsOnceAfterThirtySeconds()
+    {
+        Level level = new Level();
+        GolemAI golem = Golem(level, out _, out _);
+        // Alerted, resting where it stands.
+        golem.AlertState = true;
+        golem.aiState = GolemAI.AIState.halfBreak;
+        Engine.Run(29.9f);
+        Assert.Equal(GolemAI.AIState.halfBreak, golem.aiState);
+        Engine.Run(1.2f);
+        Assert.Equal(GolemAI.AIState.Attack, golem.aiState);
+    }
+
+    [Fact]
     public void GolemPunchesRingAndFireHurtThePlayer()
     {
         Level level = new Level();
@@ -296,6 +348,9 @@ public class EnemyTests
         Make.Trigger(head, level.player.transform);
         Make.Trigger(hand, level.player.transform);
         Assert.Equal(73, level.health.currentHealth);
+        // One swing each time it enters Attack: it does not swing again while the player stays in reach.
+        Engine.Run(1);
+        Assert.True(golem.canHit);
         ring.GetComponent<ParticleSystem>().Hit(level.player, 3);
         ring.GetComponent<ParticleSystem>().Hit(level.player, 3);
         Assert.Equal(63, level.health.currentHealth);
@@ -308,7 +363,13 @@ public class EnemyTests
     {
         Level level = new Level();
         GolemAI golem = Golem(level, out EnemyHealth body, out RewardScript reward);
+        body.deathClip = Make.Clip("death");
+        body.hitClip = Make.Clip("hit");
+        // A roll of 1 would play the hit reaction: the killing hit keeps the death instead.
+        Make.Seed(() => UnityEngine.Random.Range(0, 4) == 1);
         body.TakeDamage(100, Vector3.zero);
+        Assert.True(golem.GetComponent<Animation>().IsPlaying("Death"));
+        Assert.Same(body.deathClip, golem.GetComponent<AudioSource>().clip);
         Assert.False(golem.alive);
         Engine.Step(0.02f);
         Assert.True(golem.GetComponent<Animation>().IsPlaying("Death"));
@@ -338,5 +399,17 @@ public class EnemyTests
         soldier.projectile = Make.Obj("Bolt").Add<Rigidbody>();
         soldier.createProjectile(5);
         Assert.Equal(5, Make.Clones("Bolt").Single().GetComponent<Rigidbody>().velocity.magnitude, 3);
+    }
+
+    [Fact]
+    public void LocomotionAgentKeepsItsAttackWhenAnEarlierIdleWaitEnds()
+    {
+        Level level = new Level();
+        // Its first idle wait, 5 s or more, ends after the attack is granted at 3 s.
+        Make.Seed(() => UnityEngine.Random.Range(0, 10) >= 5);
+        LocomotionSimpleAgent soldier = level.Enemy<LocomotionSimpleAgent>(6);
+        level.AttackUntil(() => soldier.aiState == LocomotionSimpleAgent.AIState.Attack);
+        Engine.Run(10);
+        Assert.Equal(LocomotionSimpleAgent.AIState.Attack, soldier.aiState);
     }
 }

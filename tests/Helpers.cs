@@ -50,6 +50,14 @@ static class Make
     /// <summary>The objects that Instantiate made from the one named name.</summary>
     public static GameObject[] Clones(string name) { return Engine.objects.Where(o => o.name == name + "(Clone)").ToArray(); }
 
+    /// <summary>Seeds Random with the first seed whose next draws satisfy fits.</summary>
+    public static void Seed(Func<bool> fits)
+    {
+        int seed = 0;
+        do UnityEngine.Random.InitState(++seed); while (!fits());
+        UnityEngine.Random.InitState(seed);
+    }
+
     public static Text Label() { return One<Text>(); }
     public static AudioClip Clip(string name = "clip") { return AudioClip.Create(name, 44100, 1, 44100, false); }
     public static AudioClip[] Clips() { return new[] { Clip("a"), Clip("b"), Clip("c"), Clip("d") }; }

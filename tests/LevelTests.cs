@@ -57,6 +57,7 @@ public class LevelTests
         Assert.Equal(1, Time.timeScale);
         Assert.True(pause.joystick.enabled);
         Assert.False(pause.blurPanel.activeSelf);
+        Assert.False(level.player.GetComponent<CharacterControllerLogic>().inWeaponMenu);
     }
 
     [Fact]

@@ -28,6 +28,9 @@ public class MenuTests
     {
         GameController gc = Make.Fresh();
         gc.coin = 1234;
+        // A scene's second controller is removed and leaves the unsaved progress alone.
+        Make.Controller();
+        Assert.Equal(1234, gc.coin);
         gc.levelStatus[2] = true;
         gc.ammoStatus[3] = 77;
         gc.weaponStatus[4] = 3;
@@ -170,19 +173,16 @@ public class MenuTests
     }
 
     [Fact]
-    public void MusicStaysDuckedUntilTwoSecondsAfterTheShopCloses()
+    public void MusicIsDuckedForTwoRealSecondsWhileTheShopIsOpen()
     {
         Make.Fresh();
         MainMenuWeaponShop shop = Make.MenuShop(out _);
         Engine.Step(0.02f);
         AudioSource music = shop.guiS.GetComponent<AudioSource>();
         shop.weaponShopOffOn(true);
-        Engine.Run(3);
+        Engine.Run(1.9f);
         Assert.Equal(0.4f, music.volume);
-        shop.weaponShopOffOn(false);
-        Engine.Run(1.5f);
-        Assert.Equal(0.4f, music.volume);
-        Engine.Run(0.6f);
+        Engine.Run(0.2f);
         Assert.Equal(1f, music.volume);
     }
 

@@ -52,7 +52,7 @@ public class WeaponTests
     public void RocketExplodesOnceAndHurtsLessFurtherFromTheContact()
     {
         Level level = new Level();
-        monster near = level.Enemy<monster>(10), far = level.Enemy<monster>(12);
+        monster near = level.Enemy<monster>(10), far = level.Enemy<monster>(12), edge = level.Enemy<monster>(14.3f);
         MissileScript rocket = Thing<MissileScript>("Rocket", 0, m => { m.power = 40; m.range = 4; m.explode = Prefab("Blast"); m.clips = Make.Clip(); },
             typeof(Rigidbody), typeof(AudioSource));
         Engine.Run(0.1f);
@@ -62,7 +62,10 @@ public class WeaponTests
         Make.Contact(rocket, near.gameObject);
         Assert.Equal(60, Health(near));
         Assert.Equal(80, Health(far));
+        // Its pivot lies beyond range while its collider touches the blast.
+        Assert.Equal(100, Health(edge));
         Make.Contact(rocket, far.gameObject);
+        Assert.Equal(60, Health(near));
         Assert.Single(Make.Clones("Blast"));
         Assert.False(rocket.GetComponentInChildren<MeshRenderer>().enabled);
         Engine.Run(3.6f);
@@ -88,13 +91,15 @@ public class WeaponTests
         Assert.False(missile.GetComponentInChildren<MeshRenderer>().enabled);
         Engine.Run(0.5f);
         Assert.Equal(75, Health(target));
+        Engine.Run(6);
+        Assert.True(target != null && missile == null);
     }
 
     [Fact]
     public void GrenadeExplodesAfterItsFuseWithDamageFallingOff()
     {
         Level level = new Level();
-        monster under = level.Enemy<monster>(20), aside = level.Enemy<monster>(22);
+        monster under = level.Enemy<monster>(20), aside = level.Enemy<monster>(22), edge = level.Enemy<monster>(24.3f);
         GrenadeThrow grenade = Thing<GrenadeThrow>("Grenade", 20, g => { g.explosion = Prefab("Boom"); g.power = 10; g.range = 4; g.size = 7; g.clip = Make.Clip(); },
             typeof(AudioSource));
         Engine.Run(2.4f);
@@ -106,6 +111,7 @@ public class WeaponTests
         Assert.True(boom.isPlaying);
         Assert.Equal(90, Health(under));
         Assert.Equal(95, Health(aside));
+        Assert.Equal(100, Health(edge));
         Engine.Run(2);
         Assert.True(grenade == null);
     }
