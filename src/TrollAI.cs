@@ -1,188 +1,316 @@
 using UnityEngine;
+using UnityEngine.AI;
 using System.Collections;
 
-/// <summary>
-/// Squirrel on Mecanim: the same flow as the spider, driven by a velocity float and attack_bool.
-/// </summary>
-[RequireComponent (typeof (UnityEngine.AI.NavMeshAgent))]
-[RequireComponent (typeof (Animator))]
-public class SquirrelAI : MonoBehaviour
-{	
-	//	CacheComponent references and preferences
-	private Animator anim;
-	public bool alive = true;
+[RequireComponent(typeof(NavMeshAgent))]
+[RequireComponent(typeof(Animator))]
+
+
+public class TrollAI : MonoBehaviour {
+
 	public GameObject player;
-	public AudioClip[] clips;
-	private AudioSource audio;
-	private UnityEngine.AI.NavMeshAgent agent;
-	private bool idleBool = true;
+    public AudioClip[] clips;
+
+
+	public AudioSource growl;
+	public bool alive = true;
+
+
+	private AudioSource sound;
+	private Animator anim;
+	private NavMeshAgent agent;
+
+
+	public bool AlertState;
+
+
+	bool idleBool = true;
+	private bool canAtack;
+	public enum AIState { idle, Patrol, Attack, FindCover };
+	private bool lookAtTom;
+
+
 	private Vector2 smoothDeltaPosition = Vector2.zero;
 	private Vector2 velocity = Vector2.zero;
 
-	public float WeaponHandType = 2;
 
-	//Attack And Engage
-	public int EngageForce = 20;
-	public bool AlertState;
-	public float updatePlayerPos = 0.5f; // time to update player position
-	public float attackRandomness = 1f;
-	public float againAttack = 0.4f; //	time b/w punch n punch	
-	public bool canHit=true;                     
-	private bool CanRequest = true;
-	private bool canAtack;
-	private float timeVar;
-	private bool lookAtTom;
-	private EnemyManager enemyManager;
+	EnemyManager enemyManager;
+
+
 	public AIState aiState;
-	public float TurnRate = 10;
-	// Use this for initialization
-	void Start ()
-	{
-		player = GameObject.FindWithTag("Player");
-		anim = GetComponent<Animator>();
-		agent = GetComponent<UnityEngine.AI.NavMeshAgent>();
-		enemyManager = GameObject.FindWithTag("EnemyManager").GetComponent<EnemyManager>();
-		audio = GetComponent<AudioSource>();
-		aiState = AIState.idle;
-	}
 
-	void Update()
-	{
-		if(alive){
-			switch (aiState){
+
+	float timeVar;
+
+
+	public float WeaponHandType = 2f;
+	public int EngageForce = 20;
+	bool CanRequest = true;
+	public float TurnRate = 10f;
+	public float updatePlayerPos = 0.5f;
+	public float attackRandomness = 1f;
+	public float againAttack = 0.4f;
+	public bool canHit = true;
+
+	// Use this for initialization
+	void Start () {
+		player = GameObject.FindWithTag ("Player");
+
+
+		sound = GetComponent<AudioSource> ();
+		anim = GetComponent<Animator> ();
+
+		agent = GetComponent<NavMeshAgent> ();
+
+		enemyManager = GameObject.FindWithTag ("EnemyManager").GetComponent<EnemyManager> ();
+
+
+		aiState = AIState.idle;
+
+
+		agent.speed = 1.2f;
+		anim.speed = 1.2f;
+		anim.SetFloat ("velocity", 1);
+
+
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (alive == true) {
+			switch (aiState) {
+
+
 			case AIState.Patrol:
-				patrolState();
+				patrolState ();
 				break;
 			case AIState.idle:
-				idleState();
+				idleState ();
 				break;
 			case AIState.FindCover:
-				findCoverState();
+				findCoverState ();
 				break;
 			case AIState.Attack:
-				attackState();
-				break;
-			}
+				attackState ();
+				break;	
+
+			}	
+		
 		}
+
 	}
 
-	public enum AIState{idle, Patrol, Attack, FindCover};
+
 
 	public void idleState(){
-		 bool Same = enemyManager.startAttack[enemyManager.currentEngagePointIndex];
-		if(Same){ // someone engaged in attack
+
+
+		// Checked every idle frame, so once the flag is set the troll leaves idle even while a
+		// StopIdle coroutine is still waiting.
+		if (enemyManager.startAttack [enemyManager.currentEngagePointIndex] == true) {
 			AlertState = true;
 			aiState = AIState.FindCover;
 			return;
 		}
-		if(idleBool == true && Same == false){
+		
+		// idleBool keeps one StopIdle coroutine running at a time; it only becomes true again once
+		// the troll returns to patrol.
+		if (idleBool == true) {
 			idleBool = false;
 			agent.speed = 0;
-			anim.SetFloat("velocity",0);
-				StartCoroutine(StopIdle());
+			anim.SetFloat ("velocity", 0f);
+			StartCoroutine (StopIdle ());
 		}
+
 	}
 
-	IEnumerator StopIdle(){ // handles the idle state
-		// Integer Random.Range(0,2) gives a wait of 0 or 1 second.
-		yield return new WaitForSeconds(Random.Range(0,2));
+	IEnumerator StopIdle(){
+
+		// The integer overload of Random.Range excludes the maximum, so the wait is a whole 0 to 4
+		// seconds.
+		yield return new WaitForSeconds (Random.Range (0, 5));
+
 		if(AlertState == false){
+
 			aiState = AIState.Patrol;
-			anim.SetFloat("velocity",1.9f);
+			agent.speed = 0.8f;
+			anim.speed = 0.8f;
+			anim.SetFloat ("velocity", 0.5f);
+	
 			idleBool = true;
 		}
 	}
+
+
 	public void patrolState(){
-		if(agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending){
-			Vector3 randomDirection = Random.insideUnitSphere * 10;
-			UnityEngine.AI.NavMeshHit hit = new UnityEngine.AI.NavMeshHit();
-			UnityEngine.AI.NavMesh.SamplePosition(transform.position + randomDirection, out hit, 20, -1);
-			agent.destination = hit.position;
+
+
+
+		NavMeshHit hitPoint = new NavMeshHit(); 
+
+		// The patrol target is chosen on arrival, but the state goes straight back to idle, so the
+		// troll pauses before walking to it.
+		if (agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending) { //done with path
+			Vector3 randomPos = Random.insideUnitSphere * 10;
+	
+			// The return value is ignored; if no navmesh point lies within 20 units, hitPoint
+			// keeps its default position.
+			NavMesh.SamplePosition(transform.position+randomPos, out hitPoint, 20, NavMesh.AllAreas);
+
+			agent.destination = hitPoint.position;
 			aiState = AIState.idle;
-		}else{
-			agent.speed = 2.2f;
-			anim.SetFloat("velocity",0.8f);
 		}
+		else{
+	
+			agent.speed = 1.5f;
+			anim.speed = 1.5f;
+			anim.SetFloat ("velocity", 1.5f);
+		}
+
+
+
 	}
+
+
 	public void findCoverState(){
-		anim.SetFloat("velocity",2f);
-		agent.speed = 3f;
-		transform.rotation = Quaternion.RotateTowards(transform.rotation,Quaternion.LookRotation(player.transform.position - transform.position),Time.deltaTime * TurnRate);
-		if(agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending){
-			Vector3 middleCord = Vector3.Lerp(player.transform.position,transform.position,0.5f);
+
+
+
+
+		agent.speed = 2;
+		anim.speed = 2f;
+		anim.SetFloat ("velocity", 2.0f);
+
+
+		transform.rotation = Quaternion.RotateTowards(transform.rotation, 
+		                                              Quaternion.LookRotation(player.transform.position - transform.position), 
+		                                              (Time.deltaTime * TurnRate));
+
+
+
+		if (agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending) { //done with path
+
+			// Cover is searched around the midpoint between player and troll, within 10 units.
+			Vector3 tmpPos = Vector3.Lerp(player.transform.position,transform.position,0.5f);
 			Vector3 result = Vector3.zero;
-			if(RandomPoint(middleCord, 10.0f, out result)){
+
+			if(RandomPoint (tmpPos, 10.0f, out result) == true){
 				agent.destination = result;
 				aiState = AIState.idle;
 			}
-		}else{
-			agent.speed = 4f;
+		
+
+		
+		}
+		else{
+
+
+			agent.speed = 2;
 		}
 
-		if(CanRequest == true){
+
+		// Runs every frame after the movement code, so an accepted request overrides any cover
+		// destination set above.
+		if (CanRequest == true) {
 			CanRequest = false;
-			// The engage slot taken here is never released, since no shown path calls
-			// cancelEngageRequest.
-			if (enemyManager.engageRequest (EngageForce) == true) {
+			if (enemyManager.engageRequest (EngageForce)) {		//request to engage player
+				
+				Debug.Log ("Request Accepted");
 				agent.destination = player.transform.position;
-				anim.SetFloat("velocity",2);
-				 timeVar = 0f;
+				timeVar = 0;
 				aiState = AIState.Attack;
-			}else{
-				StartCoroutine (AttackRequest ());
 			}
+			else{			//if the request is not accepted wait for next request 
+				StartCoroutine(AttackRequest());
+			}
+			
 		}
-	}
+		}
+
 
 	IEnumerator AttackRequest(){
-		yield return new WaitForSeconds (3);
+		// A refused request blocks further requests for 3 seconds.
+		yield return new WaitForSeconds (3);		//wait for seconds until it can request another engage access
 		CanRequest = true;
 	}
+	
+
 
 	public void attackState(){
-		timeVar+=Time.deltaTime;
-		if (timeVar >updatePlayerPos && canHit == true) {	
-			timeVar = 0f;
-			anim.SetFloat("velocity",2);
+
+
+		timeVar += Time.deltaTime;
+
+
+		//movement 
+		if (timeVar > updatePlayerPos && canHit == true) {
+			timeVar = 0;
+
+			agent.speed = 2.2f;
+			anim.speed = 2.2f;
+			anim.SetFloat ("velocity", 2.5f);
 			float dist = Vector3.Distance (transform.position, player.transform.position);
+
 			agent.destination = player.transform.position;
+
 		}
 
-		// The strike sets canHit false, plays clips[0] and opens the damage window for againAttack
-		// + 5 seconds.
-		if(agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending && canHit == true){
+
+		//attack stop when near to player 
+		if (agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending && canHit == true) {
+	
+			sound.clip = clips[0];
+			sound.Play ();
 			canHit = false;
-			// clips must hold at least one entry, or this throws an exception at the first strike.
-			audio.clip = clips[0];
-			audio.Play();
+			// The int overload picks 0 or 1 only.
+			anim.SetInteger ("attack_index", Random.Range (0, 2));
+			anim.SetBool ("attack_bool", true);
 			StartCoroutine (enableCanHit ());
-			anim.SetBool("attack_bool",true);
-		}else{
-			transform.rotation = Quaternion.RotateTowards(transform.rotation,Quaternion.LookRotation(player.transform.position - transform.position),Time.deltaTime * TurnRate);
+			
+		} else {
+			transform.rotation = Quaternion.RotateTowards(transform.rotation, 
+		                                              Quaternion.LookRotation(player.transform.position - transform.position), 
+		                                              (Time.deltaTime * TurnRate));
+
 		}
+
+
+
 	}
 
 	/// <summary>
-	/// Stop the run blend first, clear attack_bool one second later, then reopen strikes after 4
-	/// more seconds.
+	/// canHit stays false for againAttack plus 3 seconds; TrollStick deals damage only during this
+	/// window.
 	/// </summary>
 	IEnumerator enableCanHit(){
 		yield return new WaitForSeconds (againAttack);
-		anim.SetFloat("velocity",0);
-		yield return new WaitForSeconds (1);
-		anim.SetBool("attack_bool",false);
-		yield return new WaitForSeconds(4);
+		anim.SetBool ("attack_bool", false);
+		yield return new WaitForSeconds (3);
 		canHit = true;
+		           
+
 	}
 
-	void OnAnimatorMove ()
+
+
+	void OnAnimatorMove()
 	{
 	}
-	private bool RandomPoint(Vector3 center, float range, out Vector3 result) {
-		for (int i = 0; i < 30; i++) {
+
+
+
+
+	bool RandomPoint(Vector3 center, float range, out Vector3 result) 
+	{
+		// Up to 30 samples; each only succeeds if the navmesh lies within 1 unit of the random
+		// point.
+		for (int i = 0; i < 30; i++) 
+		{
 			Vector3 randomPoint = center + Random.insideUnitSphere * range;
-			UnityEngine.AI.NavMeshHit hit = new UnityEngine.AI.NavMeshHit();
-			if (UnityEngine.AI.NavMesh.SamplePosition(randomPoint, out hit, 1.0f, -1)) {
+			NavMeshHit hit = new NavMeshHit(); 
+
+			if (NavMesh.SamplePosition(randomPoint, out hit, 1.0f, NavMesh.AllAreas)) 
+			{
 				result = hit.position;
 				return true;
 			}
@@ -190,32 +318,5 @@ public class SquirrelAI : MonoBehaviour
 		result = Vector3.zero;
 		return false;
 	}
-}
 
-/// <summary>
-/// Sits on a child trigger collider; the AI is found in a parent, and the hit only counts inside
-/// the strike window.
-/// </summary>
-public class SquirrelStick : MonoBehaviour {
-	private SquirrelAI troll;
-	private bool canPunch = true;
-	// Use this for initialization
-	void Start () {
-		troll = GetComponentInParent<SquirrelAI> ();
-	}
-	
-	void OnTriggerEnter (Collider collision) {
-		if (collision.gameObject.tag == "Player" && (troll.canHit == false) && canPunch == true) {
-			canPunch = false;
-			Debug.Log("sqrell @@@@@@@@@@@@ damages player");
-			collision.gameObject.GetComponent<PlayerHealth> ().TakeDamage (4);
-			StartCoroutine (punchAgain ());
-		}
-	}
-
-	IEnumerator punchAgain(){
-		// A 2-second cooldown allows at most one or two hits within a single strike window.
-		yield return new WaitForSeconds (2);
-		canPunch = true;
-	}
 }
