@@ -47,21 +47,21 @@ public class EnemyManager : MonoBehaviour {
 	}
 
 	IEnumerator spawnAtInterval(int enemyId, Transform spawnPoint, int enemyAmount, float randomness){
-		Vector3 temPos = Vector3.zero;
+		Vector3 spawnPosition = Vector3.zero;
 		
 		for (int i = 0; i < enemyAmount; i ++){
 
 			enemyCount ++;
 
 			Vector3 output = Vector3.zero;
-			// If no navmesh point is found, temPos keeps the previous enemy's position, or the
-			// world origin for the first enemy.
+			// If no navmesh point is found, spawnPosition keeps the previous enemy's position, or
+			// the world origin for the first enemy.
 			if(RandomPoint (spawnPoint.position, randomness, out output) == true){
-				temPos = output;
+				spawnPosition = output;
 			}
 			
-			var tem = Instantiate (enemies[enemyId], temPos, spawnPoint.rotation);
-			tem.SetActive(true);
+			var enemy = Instantiate (enemies[enemyId], spawnPosition, spawnPoint.rotation);
+			enemy.SetActive(true);
 			
 			// Enemies appear 0.3 to 1.3 seconds apart.
 			float waitT = Random.Range (0.3f, 1.3f);
@@ -71,9 +71,9 @@ public class EnemyManager : MonoBehaviour {
 		}
 	}
 
-	public void controlAttackVar(bool var, int index){
+	public void controlAttackVar(bool attack, int index){
 		
-		startAttack[index] = var;
+		startAttack[index] = attack;
 
 	}
 

@@ -123,13 +123,13 @@ public class GolemAI : MonoBehaviour
 	public void idleState ()
 	{
 		// The golem only leaves idle when the manager opens attack at the current engage point.
-		bool startAttackt = enemyManager.startAttack[enemyManager.currentEngagePointIndex];
+		bool startAttack = enemyManager.startAttack[enemyManager.currentEngagePointIndex];
 			
-		if( startAttackt ){
+		if( startAttack ){
 			AlertState = true;	
 			aiState = AIState.FindCover; 
 		}
-		else if(idleBool && !startAttackt){
+		else if(idleBool && !startAttack){
 			idleBool = false;
 			agent.speed = 0;
 			anim.Play("idle");	

@@ -5,11 +5,11 @@ using System.Collections;
 /// Head collider on the golem: 15 damage per touch during a swing, at most once every 3 seconds.
 /// </summary>
 public class GolemHeadPunch : MonoBehaviour
-{	GolemAI troll;
+{	GolemAI golem;
 	bool canPunch = true;
     void Start()
     {
-        troll = GetComponentInParent<GolemAI>();
+        golem = GetComponentInParent<GolemAI>();
     }
 
 
@@ -18,7 +18,7 @@ public class GolemHeadPunch : MonoBehaviour
         if (collision.gameObject.tag == "Player")
         {	
 			// Damage only lands inside the window when the golem has just started an attack.
-			if(!troll.canHit && canPunch){
+			if(!golem.canHit && canPunch){
 			canPunch = false;
 			Debug.Log("Golem &&&&&&&  headPunch damages player");
             collision.gameObject.GetComponent<PlayerHealth>().TakeDamage(15);

@@ -5,11 +5,11 @@ using System.Collections;
 /// Hand collider on the golem: 12 damage per touch during a swing, at most once every 3 seconds.
 /// </summary>
 public class GolemPunch : MonoBehaviour
-{	GolemAI troll;
+{	GolemAI golem;
 	bool canPunch = true;
     void Start()
     {
-        troll = GetComponentInParent<GolemAI>();
+        golem = GetComponentInParent<GolemAI>();
     }
 
 
@@ -18,7 +18,7 @@ public class GolemPunch : MonoBehaviour
         if (collision.gameObject.tag == "Player")
         {
 			// Same swing window as the head collider, with its own 3 second cooldown.
-			if(!troll.canHit && canPunch){
+			if(!golem.canHit && canPunch){
 			canPunch = false;
 			Debug.Log("Golem &&&&&&& hand damages player");
             collision.gameObject.GetComponent<PlayerHealth>().TakeDamage(12);

@@ -13,13 +13,13 @@ public class GolemRing : MonoBehaviour {
 	
 	
 	void OnParticleCollision(GameObject other) {
-		PlayerHealth doogh = other.GetComponent<Collider>().GetComponent<PlayerHealth>();
-		if(doogh != null && coolBool)
+		PlayerHealth playerHealth = other.GetComponent<Collider>().GetComponent<PlayerHealth>();
+		if(playerHealth != null && coolBool)
 		{
 			Debug.Log("ring hits !! ");
 			// Blocks further particle hits until coolDown resets it.
 			coolBool = false;
-			doogh.TakeDamage(10);
+			playerHealth.TakeDamage(10);
 			StartCoroutine(coolDown() );
 		}
 	}

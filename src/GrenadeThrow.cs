@@ -30,9 +30,9 @@ public class GrenadeThrow : MonoBehaviour {
         yield return new WaitForSeconds(2.5f);
        
         // The effect spawns 1.7 units above the grenade. startSize scales its particles.
-        GameObject tt=Instantiate(explosion, transform.position+new Vector3(0,1.7f,0), transform.rotation);
-        tt.GetComponent<ParticleSystem>().startSize=size;
-            tt.GetComponent<ParticleSystem>().Play();
+        GameObject blast=Instantiate(explosion, transform.position+new Vector3(0,1.7f,0), transform.rotation);
+        blast.GetComponent<ParticleSystem>().startSize=size;
+            blast.GetComponent<ParticleSystem>().Play();
         Collider[] hitColliders = Physics.OverlapSphere(transform.position, range);
         for (int i = 0; i < hitColliders.Length; i++) {
             if(hitColliders[i].gameObject.tag =="enemy") {

@@ -69,9 +69,9 @@ public class LocomotionSimpleAgent : MonoBehaviour
 	
 	public void idleState ()
 	{
-		bool startAttackt = enemyManager.startAttack[enemyManager.currentEngagePointIndex];
+		bool startAttack = enemyManager.startAttack[enemyManager.currentEngagePointIndex];
 		
-		if( startAttackt ){
+		if( startAttack ){
 			aiState = AIState.FindCover; 
 		}
 		else if(idleBool){

@@ -60,13 +60,13 @@ public class MainMenuWeaponShop : MonoBehaviour {
 		}
 	}
 	
-	public void prepareAddForMainMenu(int a)
+	public void prepareAddForMainMenu(int weaponIndex)
 	{
 		
-		GameController.GC.WeaponToFill = a;
+		GameController.GC.WeaponToFill = weaponIndex;
 		// Refill is one and a half times the current level's MaxAmmo, rounded up: MaxAmmo 30 gives
 		// 45, 25 gives 38.
-		GameController.GC.ammountToFill = (int)Math.Ceiling(GameController.GC.menuWp [a].Menuweapon [GameController.GC.weaponStatus [a]].MaxAmmo * 1.5f);
+		GameController.GC.ammountToFill = (int)Math.Ceiling(GameController.GC.menuWp [weaponIndex].Menuweapon [GameController.GC.weaponStatus [weaponIndex]].MaxAmmo * 1.5f);
 		
 		Debug.Log("ssssss vvvvv");
 		

@@ -101,9 +101,9 @@ public class MainMenuWeaponShopElement : MonoBehaviour
 		
 	}
 	
-	public void InternetWarning(bool var)
+	public void InternetWarning(bool show)
 	{
-		if(var)
+		if(show)
 		{
 			//Display text
 			Internet.text = "INERNET CONNECTION REQUIRED";

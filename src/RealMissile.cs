@@ -18,7 +18,7 @@ public class RealMissile : MonoBehaviour {
     public float range;
     public float power;
     public Renderer render;
-    bool boo = true;
+    bool canDetonate = true;
     AudioSource audio;
     public AudioClip clips;
 
@@ -39,14 +39,14 @@ public class RealMissile : MonoBehaviour {
            return;
         }
         rg.velocity = transform.forward * _velocity ;
-        Quaternion rota = Quaternion.LookRotation(_target.transform.position - transform.position);
+        Quaternion towardTarget = Quaternion.LookRotation(_target.transform.position - transform.position);
         // turn caps the rotation, in degrees, per physics step. A larger value gives tighter
         // homing.
-        rg.MoveRotation(Quaternion.RotateTowards(transform.rotation, rota, turn));
-        if (Math.Abs(Vector3.Distance(_target.transform.position, transform.position)) < 1.7f && boo) {
-            // Clearing boo limits the blast to one, even though FixedUpdate keeps running while
-            // the target exists.
-            boo = false;
+        rg.MoveRotation(Quaternion.RotateTowards(transform.rotation, towardTarget, turn));
+        if (Math.Abs(Vector3.Distance(_target.transform.position, transform.position)) < 1.7f && canDetonate) {
+            // Clearing canDetonate limits the blast to one, even though FixedUpdate keeps running
+            // while the target exists.
+            canDetonate = false;
             Collider[] hitColliders = Physics.OverlapSphere(transform.position, range);
             for (int i = 0; i < hitColliders.Length; i++) {
                 if(hitColliders[i].gameObject.tag =="enemy") {

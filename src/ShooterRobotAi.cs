@@ -216,14 +216,14 @@ public class ShooterRobotAi : MonoBehaviour
 	}
 
 	public void createProjectile(float velocity, Transform origin){
-		var target  = Instantiate(projectile,origin.position,origin.transform.rotation);
+		var shot = Instantiate(projectile,origin.position,origin.transform.rotation);
 		Vector3 direction = player.transform.position- origin.transform.position;
 		// A random offset of up to 1 unit in the XY plane spreads the shots; the Z axis is not
 		// jittered.
 		direction += (Vector3)Random.insideUnitCircle * 1f;
 		// Speed scales with distance because direction is not normalised, so farther targets get
 		// faster projectiles.
-		target.velocity = velocity*direction;
+		shot.velocity = velocity*direction;
 		StartCoroutine (LoadNextBullet ());
 	}
 

@@ -48,7 +48,7 @@ public class ShooterStationaryAI : MonoBehaviour
 	/// finishes.
 	/// </summary>
 	private int rotateAm = 25;
-	private bool NewBool = true;
+	private bool canEngage = true;
 	public float TurnRate = 150f;
 	// Use this for initialization
 	void Start ()
@@ -80,10 +80,10 @@ public class ShooterStationaryAI : MonoBehaviour
 	public enum AIState{idle, Attack, rotate};
 
 	public void idleState(){
-		// NewBool lets only one engage attempt be made per alert; it is cleared here and set again
+		// canEngage lets only one engage attempt be made per alert; it is cleared here and set again
 		// by AttackRequest or the next idle cycle. A burst in progress (AlertState) holds its slot.
-		if(enemyManager.startAttack[enemyManager.currentEngagePointIndex] && NewBool && !AlertState){ // someone engaged in attack
-			NewBool = false;
+		if(enemyManager.startAttack[enemyManager.currentEngagePointIndex] && canEngage && !AlertState){ // someone engaged in attack
+			canEngage = false;
 			// Out of range or on request cooldown falls through to the ordinary idle sweep.
 			if (Vector3.Distance (player.transform.position, transform.position) < shootingRange && CanRequest == true) { // IF CAN'T ENGAGE FIREROUTINE GOES TO IDLE STATE
 				CanRequest = false;
@@ -103,7 +103,7 @@ public class ShooterStationaryAI : MonoBehaviour
 			}
 		} 
 		if(idleBool == true) {
-			NewBool = true;
+			canEngage = true;
 			idleBool = false;
 			agent.speed = 0;
 			anim.SetFloat ("velocity", 0);
@@ -138,7 +138,7 @@ public class ShooterStationaryAI : MonoBehaviour
 	IEnumerator AttackRequest(){
 		yield return new WaitForSeconds (3);
 		CanRequest = true;
-		NewBool = true;
+		canEngage = true;
 	}
 
 	public void attackState(){
@@ -164,7 +164,7 @@ public class ShooterStationaryAI : MonoBehaviour
 			aiState = AIState.idle;
 			AlertState = false;
 			// Blocks an immediate new request; the next idle cycle sets it back to true.
-			NewBool = false;
+			canEngage = false;
 		}
 	}
 
@@ -186,11 +186,11 @@ public class ShooterStationaryAI : MonoBehaviour
 	}
 
 	public void createProjectile(float velocity, Transform origin){
-		var target  = Instantiate(projectile,origin.position,origin.transform.rotation);
+		var shot = Instantiate(projectile,origin.position,origin.transform.rotation);
 		Vector3 direction = player.transform.position- origin.transform.position;
 		// Aim jitter of up to 1 unit; the speed of 4 is multiplied by the unnormalised distance.
 		direction += (Vector3)Random.insideUnitCircle * 1f;
-		target.velocity = velocity*direction;
+		shot.velocity = velocity*direction;
 		StartCoroutine (LoadNextBullet ());
 	}
 

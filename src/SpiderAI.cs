@@ -69,13 +69,13 @@ public class SpiderAI : MonoBehaviour
 
 	public void idleState(){
 		 // The flag is read once so that both checks below see the same value.
-		 bool Same = enemyManager.startAttack[enemyManager.currentEngagePointIndex];
-		if(Same){ // someone engaged in attack
+		 bool startAttack = enemyManager.startAttack[enemyManager.currentEngagePointIndex];
+		if(startAttack){ // someone engaged in attack
 			AlertState = true;
 			aiState = AIState.FindCover;
 			return;
 		}
-		if(idleBool == true && Same == false){
+		if(idleBool == true && startAttack == false){
 			idleBool = false;
 			agent.speed = 0;
 			anim.Play("Idle");
@@ -194,15 +194,15 @@ public class SpiderAI : MonoBehaviour
 /// Deals contact damage only during the spider's strike window, at most once every 3 seconds.
 /// </summary>
 public class SpiderStick : MonoBehaviour {
-	private SpiderAI troll;
+	private SpiderAI spider;
 	private bool canPunch = true;
 	// Use this for initialization
 	void Start () {
-		troll = GetComponent<SpiderAI> ();
+		spider = GetComponent<SpiderAI> ();
 	}
 	
 	void OnCollisionEnter (Collision collision) {
-		if (collision.gameObject.tag == "Player" && (troll.canHit == false) && canPunch == true) {
+		if (collision.gameObject.tag == "Player" && (spider.canHit == false) && canPunch == true) {
 			canPunch = false;
 			collision.gameObject.GetComponent<PlayerHealth> ().TakeDamage (4);
 			StartCoroutine (punchAgain ());

@@ -69,13 +69,13 @@ public class SquirrelAI : MonoBehaviour
 	public enum AIState{idle, Patrol, Attack, FindCover};
 
 	public void idleState(){
-		 bool Same = enemyManager.startAttack[enemyManager.currentEngagePointIndex];
-		if(Same){ // someone engaged in attack
+		 bool startAttack = enemyManager.startAttack[enemyManager.currentEngagePointIndex];
+		if(startAttack){ // someone engaged in attack
 			AlertState = true;
 			aiState = AIState.FindCover;
 			return;
 		}
-		if(idleBool == true && Same == false){
+		if(idleBool == true && startAttack == false){
 			idleBool = false;
 			agent.speed = 0;
 			anim.SetFloat("velocity",0);
@@ -197,15 +197,15 @@ public class SquirrelAI : MonoBehaviour
 /// the strike window.
 /// </summary>
 public class SquirrelStick : MonoBehaviour {
-	private SquirrelAI troll;
+	private SquirrelAI squirrel;
 	private bool canPunch = true;
 	// Use this for initialization
 	void Start () {
-		troll = GetComponentInParent<SquirrelAI> ();
+		squirrel = GetComponentInParent<SquirrelAI> ();
 	}
 	
 	void OnTriggerEnter (Collider collision) {
-		if (collision.gameObject.tag == "Player" && (troll.canHit == false) && canPunch == true) {
+		if (collision.gameObject.tag == "Player" && (squirrel.canHit == false) && canPunch == true) {
 			canPunch = false;
 			Debug.Log("sqrell @@@@@@@@@@@@ damages player");
 			collision.gameObject.GetComponent<PlayerHealth> ().TakeDamage (4);

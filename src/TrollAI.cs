@@ -191,10 +191,10 @@ public class TrollAI : MonoBehaviour {
 		if (agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending) { //done with path
 
 			// Cover is searched around the midpoint between player and troll, within 10 units.
-			Vector3 tmpPos = Vector3.Lerp(player.transform.position,transform.position,0.5f);
+			Vector3 midpoint = Vector3.Lerp(player.transform.position,transform.position,0.5f);
 			Vector3 result = Vector3.zero;
 
-			if(RandomPoint (tmpPos, 10.0f, out result) == true){
+			if(RandomPoint (midpoint, 10.0f, out result) == true){
 				agent.destination = result;
 				aiState = AIState.idle;
 			}

@@ -7,7 +7,7 @@ public class WeaponShopAccessor : MonoBehaviour {
     /// <summary>
     /// Debounce flag. While it is false, re-entering the trigger does not reopen the shop.
     /// </summary>
-    bool controll=true;
+    bool canOpen=true;
 
 	// Use this for initialization
 	void Start () {
@@ -15,20 +15,20 @@ public class WeaponShopAccessor : MonoBehaviour {
     }
 
     void OnTriggerEnter(Collider other){
-        if(controll && other.gameObject.tag=="Player"){
+        if(canOpen && other.gameObject.tag=="Player"){
             Debug.Log("!!! ses !!!");
             wpShop.weaponShopOffOn(true);
-            controll=false;
-            StartCoroutine(controllEnable());
+            canOpen=false;
+            StartCoroutine(enableOpen());
         }
     }
 
     /// <summary>
     /// Allows the shop to open again three seconds after it last opened.
     /// </summary>
-    IEnumerator controllEnable(){
+    IEnumerator enableOpen(){
         yield return new WaitForSeconds(3);
-        controll=true;
+        canOpen=true;
     }
 	
 	// Update is called once per frame

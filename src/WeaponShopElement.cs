@@ -99,9 +99,9 @@ public class WeaponShopElement : MonoBehaviour {
 		GetComponentInParent<WeaponShop> ().allInit ();
     }
 
-	public void InternetWarning(bool var)
+	public void InternetWarning(bool show)
 	{
-		if(var)
+		if(show)
 		{
 			//Display text
 			Internet.text = "INERNET CONNECTION REQUIRED";

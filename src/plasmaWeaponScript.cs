@@ -24,9 +24,9 @@ public class plasmaWeaponScript : MonoBehaviour {
 	void OnParticleCollision(GameObject other)
 	{
 		Collider col = other.GetComponent<Collider>();
-		EnemyHealth eh = col.GetComponent(typeof(EnemyHealth)) as EnemyHealth;
+		EnemyHealth enemyHealth = col.GetComponent(typeof(EnemyHealth)) as EnemyHealth;
 
-		if (eh != null)
+		if (enemyHealth != null)
 		{ 
 			if (coolBool)
 			{
@@ -35,7 +35,7 @@ public class plasmaWeaponScript : MonoBehaviour {
                 Debug.Log(numCol);
                 // Damage is the level's damage times the number of collision events, e.g. 5 with 3
                 // events gives 15.
-                eh.TakeDamage(transform.parent.GetComponent<Weapon>().currentWpLevel.damage * numCol, new Vector3(0, 0, 0));
+                enemyHealth.TakeDamage(transform.parent.GetComponent<Weapon>().currentWpLevel.damage * numCol, new Vector3(0, 0, 0));
 				StartCoroutine(coolDown());
 			}
 		}
