@@ -64,8 +64,7 @@ public class EnemyManager : MonoBehaviour {
 			enemy.SetActive(true);
 			
 			// Enemies appear 0.3 to 1.3 seconds apart.
-			float waitT = Random.Range (0.3f, 1.3f);
-			yield return new WaitForSeconds (waitT);
+			yield return new WaitForSeconds (Random.Range (0.3f, 1.3f));
 			
 
 		}

@@ -144,7 +144,7 @@ public class GolemAI : MonoBehaviour
 	{
 		// Idles 5 to 9 seconds because the int Range excludes its top value, then 4 to 5 more
 		// before patrolling.
-		yield return new WaitForSeconds ((float)Random.Range(5,10));           
+		yield return new WaitForSeconds (Random.Range(5,10));           
 		anim.Play("idle_action");	
 		currentAnim = "idle_action";	
 		yield return new WaitForSeconds (Random.Range(4,6));

@@ -51,8 +51,7 @@ public class LifeCollection : MonoBehaviour {
     }
 
     IEnumerator crateDest(){
-        float time=0.15f;
-        yield return new WaitForSeconds(time);
+        yield return new WaitForSeconds(0.15f);
        gameObject.GetComponent<Renderer>().enabled=false;
         yield return new WaitForSeconds(0.9f);
         Destroy(gameObject);

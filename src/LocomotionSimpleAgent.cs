@@ -89,7 +89,7 @@ public class LocomotionSimpleAgent : MonoBehaviour
 	IEnumerator StopIdle ()
 	{
 		// Waits 0 to 9 whole seconds before moving on; it patrols only if it is still idle.
-		yield return new WaitForSeconds ((float)Random.Range(0,10));
+		yield return new WaitForSeconds (Random.Range(0,10));
 		if(AlertState){
 			aiState = AIState.FindCover;
 		}
@@ -199,7 +199,7 @@ public class LocomotionSimpleAgent : MonoBehaviour
 	}
 	
 	public void createProjectile(float velocity){              
-			Rigidbody tempProjectile = (Rigidbody)Instantiate (projectile, bulletSpwan.position, bulletSpwan.transform.rotation);
+			Rigidbody tempProjectile = Instantiate (projectile, bulletSpwan.position, bulletSpwan.transform.rotation);
 			tempProjectile.velocity = velocity * bulletSpwan.transform.forward;
 			StartCoroutine (LoadNextBullet ());
 		

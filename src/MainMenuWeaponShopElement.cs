@@ -38,9 +38,8 @@ public class MainMenuWeaponShopElement : MonoBehaviour
 			   GameController.GC.menuWp [weaponIndex].Menuweapon [1].range);
 		// This slider shows ammo capacity against level 4, cast to float so integer division does
 		// not truncate to 0.
-		float accu = (float)GameController.GC.menuWp [weaponIndex].Menuweapon [GameController.GC.weaponStatus [weaponIndex]].MaxAmmo/
-			(float)GameController.GC.menuWp [weaponIndex].Menuweapon [4].MaxAmmo;
-		accuracy.value = accu;
+		accuracy.value = (float)GameController.GC.menuWp [weaponIndex].Menuweapon [GameController.GC.weaponStatus [weaponIndex]].MaxAmmo/
+			GameController.GC.menuWp [weaponIndex].Menuweapon [4].MaxAmmo;
 		
 		//texts
 		totallAmmo.text = "Totall Ammo \n "+GameController.GC.ammoStatus[weaponIndex];

@@ -37,7 +37,7 @@ public class MissileScript : MonoBehaviour {
         }
         Collider[] hitColliders = Physics.OverlapSphere(other.contacts[0].point, range);
         if(used) {
-            rocketInstance = (GameObject)Instantiate(explode, other.contacts[0].point, transform.rotation);
+            rocketInstance = Instantiate(explode, other.contacts[0].point, transform.rotation);
             Destroy(rocketInstance, 1.3f);
              StartCoroutine(playSound());
              used = false;

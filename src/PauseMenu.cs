@@ -42,7 +42,6 @@ public class PauseMenu : MonoBehaviour {
 		else{
 			Time.timeScale = 1;
 			joystick.enabled = true;
-			Time.timeScale = 1;
 			menuStatus = false;
 			playerController.inWeaponMenu = false;
 	

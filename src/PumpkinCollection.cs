@@ -61,8 +61,7 @@ public class PumpkinCollection : MonoBehaviour {
     /// away.
     /// </summary>
     IEnumerator crateDest(){
-        float time=0.3f;
-        yield return new WaitForSeconds(time);
+        yield return new WaitForSeconds(0.3f);
         Destroy(gameObject);
     }
 }

@@ -149,7 +149,6 @@ public class SpiderAI : MonoBehaviour
 		if (timeVar >updatePlayerPos && canHit == true) {	
 			timeVar = 0f;
 			anim.Play("Run");
-			float dist = Vector3.Distance (transform.position, player.transform.position);
 			agent.destination = player.transform.position;
 		}
 

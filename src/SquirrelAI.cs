@@ -144,7 +144,6 @@ public class SquirrelAI : MonoBehaviour
 		if (timeVar >updatePlayerPos && canHit == true) {	
 			timeVar = 0f;
 			anim.SetFloat("velocity",2);
-			float dist = Vector3.Distance (transform.position, player.transform.position);
 			agent.destination = player.transform.position;
 		}
 

@@ -249,7 +249,6 @@ public class TrollAI : MonoBehaviour {
 			agent.speed = 2.2f;
 			anim.speed = 2.2f;
 			anim.SetFloat ("velocity", 2.5f);
-			float dist = Vector3.Distance (transform.position, player.transform.position);
 
 			agent.destination = player.transform.position;
 

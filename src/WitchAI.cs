@@ -241,7 +241,6 @@ public class WitchAI : MonoBehaviour {
 
 			agent.speed = 2.2f;
 			anim.Play("walk");
-			float dist = Vector3.Distance (transform.position, player.transform.position);
 
 			agent.destination = player.transform.position;
 

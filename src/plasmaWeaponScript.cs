@@ -24,7 +24,7 @@ public class plasmaWeaponScript : MonoBehaviour {
 	void OnParticleCollision(GameObject other)
 	{
 		Collider col = other.GetComponent<Collider>();
-		EnemyHealth enemyHealth = col.GetComponent(typeof(EnemyHealth)) as EnemyHealth;
+		EnemyHealth enemyHealth = col.GetComponent<EnemyHealth>();
 
 		if (enemyHealth != null)
 		{ 

@@ -128,12 +128,6 @@ namespace UnityEngine
         /// <summary>What the component does in each physics step (rigidbodies and agents move).</summary>
         internal virtual void PhysicsStep(float dt) { }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in gameObject.components) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
