@@ -119,7 +119,7 @@ public class ShooterRobotAi : MonoBehaviour
 			UnityEngine.AI.NavMeshHit hit = new UnityEngine.AI.NavMeshHit();
 			// A failed sample leaves hit.position at its default, so the agent may be sent to the
 			// world origin.
-			UnityEngine.AI.NavMesh.SamplePosition(transform.position + randomDirection, out hit, 20, -1);
+			UnityEngine.AI.NavMesh.SamplePosition(transform.position + randomDirection, out hit, 20, UnityEngine.AI.NavMesh.AllAreas);
 			agent.destination = hit.position;
 			aiState = AIState.idle;
 		}else{
@@ -241,7 +241,7 @@ public class ShooterRobotAi : MonoBehaviour
 		for (int i = 0; i < 30; i++) {
 			Vector3 randomPoint = center + Random.insideUnitSphere * range;
 			UnityEngine.AI.NavMeshHit hit = new UnityEngine.AI.NavMeshHit();
-			if (UnityEngine.AI.NavMesh.SamplePosition(randomPoint, out hit, 1.0f, -1)) {
+			if (UnityEngine.AI.NavMesh.SamplePosition(randomPoint, out hit, 1.0f, UnityEngine.AI.NavMesh.AllAreas)) {
 				result = hit.position;
 				return true;
 			}

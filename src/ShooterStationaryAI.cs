@@ -206,7 +206,7 @@ public class ShooterStationaryAI : MonoBehaviour
 		for (int i = 0; i < 30; i++) {
 			Vector3 randomPoint = center + Random.insideUnitSphere * range;
 			UnityEngine.AI.NavMeshHit hit = new UnityEngine.AI.NavMeshHit();
-			if (UnityEngine.AI.NavMesh.SamplePosition(randomPoint, out hit, 1.0f, -1)) {
+			if (UnityEngine.AI.NavMesh.SamplePosition(randomPoint, out hit, 1.0f, UnityEngine.AI.NavMesh.AllAreas)) {
 				result = hit.position;
 				return true;
 			}

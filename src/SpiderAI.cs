@@ -97,7 +97,7 @@ public class SpiderAI : MonoBehaviour
 		if(agent.remainingDistance <= agent.stoppingDistance && !agent.pathPending){
 			Vector3 randomDirection = Random.insideUnitSphere * 10;
 			UnityEngine.AI.NavMeshHit hit = new UnityEngine.AI.NavMeshHit();
-			UnityEngine.AI.NavMesh.SamplePosition(transform.position + randomDirection, out hit, 20, -1);
+			UnityEngine.AI.NavMesh.SamplePosition(transform.position + randomDirection, out hit, 20, UnityEngine.AI.NavMesh.AllAreas);
 			agent.destination = hit.position;
 			aiState = AIState.idle;
 		}else{
@@ -179,7 +179,7 @@ public class SpiderAI : MonoBehaviour
 		for (int i = 0; i < 30; i++) {
 			Vector3 randomPoint = center + Random.insideUnitSphere * range;
 			UnityEngine.AI.NavMeshHit hit = new UnityEngine.AI.NavMeshHit();
-			if (UnityEngine.AI.NavMesh.SamplePosition(randomPoint, out hit, 1.0f, -1)) {
+			if (UnityEngine.AI.NavMesh.SamplePosition(randomPoint, out hit, 1.0f, UnityEngine.AI.NavMesh.AllAreas)) {
 				result = hit.position;
 				return true;
 			}

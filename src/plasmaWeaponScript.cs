@@ -35,7 +35,7 @@ public class plasmaWeaponScript : MonoBehaviour {
                 Debug.Log(numCol);
                 // Damage is the level's damage times the number of collision events, e.g. 5 with 3
                 // events gives 15.
-                enemyHealth.TakeDamage(transform.parent.GetComponent<Weapon>().currentWpLevel.damage * numCol, new Vector3(0, 0, 0));
+                enemyHealth.TakeDamage(transform.parent.GetComponent<Weapon>().currentWpLevel.damage * numCol, Vector3.zero);
 				StartCoroutine(coolDown());
 			}
 		}
