@@ -36,12 +36,10 @@ public class MissileScript : MonoBehaviour {
             return;
         }
         Collider[] hitColliders = Physics.OverlapSphere(other.contacts[0].point, range);
-        if(used) {
-            rocketInstance = Instantiate(explode, other.contacts[0].point, transform.rotation);
-            Destroy(rocketInstance, 1.3f);
-             StartCoroutine(playSound());
-             used = false;
-        }
+        rocketInstance = Instantiate(explode, other.contacts[0].point, transform.rotation);
+        Destroy(rocketInstance, 1.3f);
+        StartCoroutine(playSound());
+        used = false;
         GetComponentInChildren<MeshRenderer>().enabled = false;
 
         for (int i = 0; i < hitColliders.Length; i++) {
